@@ -56,14 +56,15 @@ namespace LiveUpdateUI
         /// </summary>
         private void OnTimer(object sender, EventArgs e)
         {
-			// The frame swap is queued back to the dispatcher, so it takes effect after this
-			// handler has already advanced m_count.
+			// The frame swap is queued back to the dispatcher and runs after m_count has advanced,
+			// so the frame to show is taken first.
+			int iFrame = m_count;
 			ThreadPool.QueueUserWorkItem(delegate {
 				this.Dispatcher.BeginInvoke(new Action(delegate {
 					// Hide all frames, then show one, so only a single frame is ever visible.
 					for (int i = 0; i <8 ; i++)
 						loadAnimation[i].Visibility = Visibility.Hidden;
-					loadAnimation[m_count].Visibility = Visibility.Visible;
+					loadAnimation[iFrame].Visibility = Visibility.Visible;
 				}));
 			});
 

@@ -55,11 +55,11 @@ namespace LiveUpdateUI
             Regkey = Regkey.OpenSubKey("Software", true);
             Regkey = Regkey.OpenSubKey("BRIVERIA", true);
             Regkey = Regkey.OpenSubKey("ROG Armoury", true);
-            // A missing "Language" value gives 0; a non-numeric value throws here, outside the try
-            // below.
-            Lang = Convert.ToInt32(Regkey.GetValue("Language", 0).ToString());
+            // A missing "Language" value gives 0; a non-numeric value throws inside the try below
+            // and leaves the language at 0 (English).
             try
             {
+                Lang = Convert.ToInt32(Regkey.GetValue("Language", 0).ToString());
                 MainWindow.LANGUAGE_CODE = Lang;
                 SetLanguage(Lang);
             }
