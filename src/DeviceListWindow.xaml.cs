@@ -134,17 +134,19 @@ namespace LiveUpdateUI
                     while ((line = file.ReadLine()) != null)
                     {
                         // A line starting with "[DeviceName]" opens the matching section. The
-                        // first following line that starts with "Link" supplies the URL, which is
-                        // the text after the first '='. Scanning then goes on, so a later matching
-                        // section replaces the link.
+                        // first following line of that section that starts with "Link" supplies the
+                        // URL, which is the text after the first '='. Scanning then goes on, so a later
+                        // matching section replaces the link.
                         if (line.StartsWith(listname_link))
                         {
 
                             while ((line = file.ReadLine()) != null)
                             {
+                                if (line.StartsWith("[") && !line.StartsWith(listname_link))
+                                    break;
                                 if (line.StartsWith("Link"))
                                 {
-                                    string[] words = line.Split('='); // Split  
+                                    string[] words = line.Split(new char[] { '=' }, 2); // Split  
                                     strLink = words[1];
                                     break;
                                 }

@@ -82,7 +82,7 @@ namespace LiveUpdateUI
                         if (iPercentage < iTarPercentage)
                         {
                             int iIncrement = iTarPercentage;
-                            iIncrement /= 10;
+                            iIncrement = Math.Max(iIncrement / 10, 1);
                             iPercentage += iIncrement;
                         }
                         else
