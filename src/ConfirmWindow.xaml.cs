@@ -48,9 +48,9 @@ namespace LiveUpdateUI
             if ((Button)sender == BtnOK)
             {
                 Close();
-                // Exit code 254 (0xFF-1) reports the answer to the launcher. Environment.Exit ends
+                // Exit code 254 (APP_MB_OK) reports the answer to the launcher. Environment.Exit ends
                 // the process here, so nothing after this line runs.
-                System.Environment.Exit(0xFF-1);// let launcher know to close
+                System.Environment.Exit(ReturnCodes.APP_MB_OK);// let launcher know to close
             }
         }
 

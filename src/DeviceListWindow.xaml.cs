@@ -51,12 +51,12 @@ namespace LiveUpdateUI
             if ((Button)sender == BtnYes)
             {
                 Close();
-                System.Environment.Exit(0xFF-1);// let launcher know to close
+                System.Environment.Exit(ReturnCodes.APP_MB_OK);// let launcher know to close
             }
             else if ((Button)sender == BtnNo)
             {
                 Close();
-                System.Environment.Exit(0xFF-2);// let launcher know to close
+                System.Environment.Exit(ReturnCodes.APP_MB_NO);// let launcher know to close
             }
        }
 

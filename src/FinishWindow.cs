@@ -56,7 +56,7 @@ namespace LiveUpdateUI
                     }
 
                 }
-                Environment.Exit(254);//254: don't reboot auto
+                Environment.Exit(ReturnCodes.APP_MB_OK);//254: don't reboot auto
 
             }
         }

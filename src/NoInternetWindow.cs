@@ -40,7 +40,7 @@ namespace LiveUpdateUI
             if ((Button)sender == BtnOK)
             {
                 this.Close();
-                Environment.Exit(254);//254: don't reboot auto
+                Environment.Exit(ReturnCodes.APP_MB_OK);//254: don't reboot auto
             }            
         }
 

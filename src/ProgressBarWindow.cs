@@ -64,7 +64,7 @@ namespace LiveUpdateUI
             {
 				m_timer.Stop();
                 Close();
-                Environment.Exit(0);
+                Environment.Exit(ReturnCodes.EXIT);
             }
             ThreadPool.QueueUserWorkItem((o) =>
             {
@@ -75,7 +75,7 @@ namespace LiveUpdateUI
                         iPercentage = 100;
                         m_timer.Stop();
                         Close();
-                        Environment.Exit(252);
+                        Environment.Exit(ReturnCodes.APP_PROGRESS_FINISH);
                     }
                     else
                     {
