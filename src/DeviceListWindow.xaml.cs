@@ -108,7 +108,6 @@ namespace LiveUpdateUI
             // A missing key yields "0", so the loop never runs and no rows are shown. Text that is
             // not a number makes Convert.ToInt32 throw.
             GetPrivateProfileString("Device", "Download_Count", "0", mConnect, 512, strDeviceFilePath);
-            Uri uriLink;
 
             int DownCount = Convert.ToInt32(mConnect.ToString());
             DeviceList_Title.Text = MultiLang.getInstance().getLanguageString(MainWindow.LANGUAGE_CODE, "Please update the following software and firmware to enhance your gaming experience.");
@@ -159,7 +158,6 @@ namespace LiveUpdateUI
                 // When no link is found, a general download page is used instead.
                 if (strLink == "") URLLink1 = new UriBuilder("https://downloads.example/Keyboards-Mice/HelpDesk_Download/");
                 else URLLink1 = new UriBuilder(strLink);
-                uriLink = URLLink1.Uri;
                 
 
                 string strType;
@@ -168,13 +166,13 @@ namespace LiveUpdateUI
                 if (Type ==  3) strType = "software";
                 else strType = "firmware";
                 // Row text is "name type version", for example "Mouse firmware 1.02".
-                string strDeviceList = string.Format("{0} {1} {2}", mDeviceName.ToString(),strType.ToString(), mWebVer.ToString());
+                string strDeviceList = string.Format("{0} {1} {2}", mDeviceName.ToString(),strType, mWebVer.ToString());
                 
 
                read_number++;
                if (read_number == 1)
                {
-                   Item1.Text = strDeviceList.ToString();
+                   Item1.Text = strDeviceList;
                    // This one entry is shown without a link and in a shorter 40-unit row. Other
                    // first entries get a 70-unit row with the link.
                    if (mDeviceName.ToString() == "ROG Armoury")
@@ -193,7 +191,7 @@ namespace LiveUpdateUI
                }
                else if (read_number == 2)
                {
-                   Item2.Text = strDeviceList.ToString();
+                   Item2.Text = strDeviceList;
                    Item2_sub.Text = URLLink1.Uri.ToString();
                    hyperlink2.NavigateUri = URLLink1.Uri;
                    // i never exceeds DownCount inside the loop, so this condition always holds.
@@ -205,7 +203,7 @@ namespace LiveUpdateUI
                }
                 else if (read_number == 3)
                {
-                   Item3.Text = strDeviceList.ToString();
+                   Item3.Text = strDeviceList;
                    Item3_sub.Text = URLLink1.Uri.ToString();
                    hyperlink3.NavigateUri = URLLink1.Uri;
                    if (i <= DownCount)
@@ -216,7 +214,7 @@ namespace LiveUpdateUI
                }
                else if (read_number == 4)
                {
-                   Item4.Text = strDeviceList.ToString();
+                   Item4.Text = strDeviceList;
                    Item4_sub.Text = URLLink1.Uri.ToString();
                    hyperlink4.NavigateUri = URLLink1.Uri;
                    if (i <= DownCount)
@@ -227,7 +225,7 @@ namespace LiveUpdateUI
                }
                else if (read_number == 5)
                {
-                   Item5.Text = strDeviceList.ToString();
+                   Item5.Text = strDeviceList;
                    Item5_sub.Text = URLLink1.Uri.ToString();
                    hyperlink5.NavigateUri = URLLink1.Uri;
                    if (i <= DownCount)
@@ -238,7 +236,7 @@ namespace LiveUpdateUI
                }
                else if (read_number == 6)
                {
-                   Item6.Text = strDeviceList.ToString();
+                   Item6.Text = strDeviceList;
                    Item6_sub.Text = URLLink1.Uri.ToString();
                    hyperlink6.NavigateUri = URLLink1.Uri;
                    if (i <= DownCount)
@@ -249,7 +247,7 @@ namespace LiveUpdateUI
                }
                else if (read_number == 7)
                {
-                   Item7.Text = strDeviceList.ToString();
+                   Item7.Text = strDeviceList;
                    Item7_sub.Text = URLLink1.Uri.ToString();
                    hyperlink7.NavigateUri = URLLink1.Uri;
                    if (i <= DownCount)
@@ -260,7 +258,7 @@ namespace LiveUpdateUI
                }
                else if (read_number == 8)
                {
-                   Item8.Text = strDeviceList.ToString();
+                   Item8.Text = strDeviceList;
                    Item8_sub.Text = URLLink1.Uri.ToString();
                    hyperlink8.NavigateUri = URLLink1.Uri;
                    if (i <= DownCount)
@@ -271,8 +269,8 @@ namespace LiveUpdateUI
                }
                else if (read_number == 9)
                {
-                   Item9.Text = strDeviceList.ToString();
-                   Item9_sub.Text = URLLink1.Uri.ToString(); ;
+                   Item9.Text = strDeviceList;
+                   Item9_sub.Text = URLLink1.Uri.ToString();
                    hyperlink9.NavigateUri = URLLink1.Uri;
                    if (i <= DownCount)
                    {

@@ -26,7 +26,6 @@ namespace LiveUpdateUI
         public string getLanguageString(int iLanguage, string strOriginalString)
         {
             StringBuilder temp = new StringBuilder(512);
-            string strINIPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location)+"\\LangFiles\\English\\English.ini";
 
             switch (iLanguage)
             {

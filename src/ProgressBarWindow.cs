@@ -81,9 +81,7 @@ namespace LiveUpdateUI
                     {
                         if (iPercentage < iTarPercentage)
                         {
-                            int iIncrement = iTarPercentage;
-                            iIncrement = Math.Max(iIncrement / 10, 1);
-                            iPercentage += iIncrement;
+                            iPercentage += Math.Max(iTarPercentage / 10, 1);
                         }
                         else
                         {

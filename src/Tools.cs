@@ -107,7 +107,7 @@ namespace LiveUpdateUI
 
         public static string IntToHexString(int value)
         {
-            return "0x"+string.Format("{0:X}", value); ;
+            return "0x"+string.Format("{0:X}", value);
         }
 
         private delegate bool AsUnZipDelegate(string strZipPath, string strTargetDir);

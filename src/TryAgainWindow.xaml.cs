@@ -93,7 +93,7 @@ namespace LiveUpdateUI
                 {
                     // SendMessage blocks until the updater has handled the message, so it sees the
                     // retry before this process exits.
-                    SendMessage(lpWindow, LiveUpdate_Broadcast_Message, (int)val, IntPtr.Zero);
+                    SendMessage(lpWindow, LiveUpdate_Broadcast_Message, val, IntPtr.Zero);
                 }
 
                 System.Environment.Exit(ReturnCodes.APP_TRY_AGAIN);
