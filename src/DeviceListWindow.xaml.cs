@@ -154,10 +154,10 @@ namespace LiveUpdateUI
                         }
                     }
                 }
-                 UriBuilder URLLink1;
+                 UriBuilder URLLink;
                 // When no link is found, a general download page is used instead.
-                if (strLink == "") URLLink1 = new UriBuilder("https://downloads.example/Keyboards-Mice/HelpDesk_Download/");
-                else URLLink1 = new UriBuilder(strLink);
+                if (strLink == "") URLLink = new UriBuilder("https://downloads.example/Keyboards-Mice/HelpDesk_Download/");
+                else URLLink = new UriBuilder(strLink);
                 
 
                 string strType;
@@ -182,8 +182,8 @@ namespace LiveUpdateUI
                    }
                    else
                    {
-                       Item1_sub.Text = URLLink1.Uri.ToString();
-                       hyperlink1.NavigateUri = URLLink1.Uri;
+                       Item1_sub.Text = URLLink.Uri.ToString();
+                       hyperlink1.NavigateUri = URLLink.Uri;
                        DeviceList_Item1.Height = 70;
                    }
                    
@@ -192,8 +192,8 @@ namespace LiveUpdateUI
                else if (read_number == 2)
                {
                    Item2.Text = strDeviceList;
-                   Item2_sub.Text = URLLink1.Uri.ToString();
-                   hyperlink2.NavigateUri = URLLink1.Uri;
+                   Item2_sub.Text = URLLink.Uri.ToString();
+                   hyperlink2.NavigateUri = URLLink.Uri;
                    // i never exceeds DownCount inside the loop, so this condition always holds.
                    if (i <= DownCount)
                    {
@@ -204,8 +204,8 @@ namespace LiveUpdateUI
                 else if (read_number == 3)
                {
                    Item3.Text = strDeviceList;
-                   Item3_sub.Text = URLLink1.Uri.ToString();
-                   hyperlink3.NavigateUri = URLLink1.Uri;
+                   Item3_sub.Text = URLLink.Uri.ToString();
+                   hyperlink3.NavigateUri = URLLink.Uri;
                    if (i <= DownCount)
                    {
                        DeviceList_Item3.Visibility = Visibility.Visible;
@@ -215,8 +215,8 @@ namespace LiveUpdateUI
                else if (read_number == 4)
                {
                    Item4.Text = strDeviceList;
-                   Item4_sub.Text = URLLink1.Uri.ToString();
-                   hyperlink4.NavigateUri = URLLink1.Uri;
+                   Item4_sub.Text = URLLink.Uri.ToString();
+                   hyperlink4.NavigateUri = URLLink.Uri;
                    if (i <= DownCount)
                    {
                        DeviceList_Item4.Visibility = Visibility.Visible;
@@ -226,8 +226,8 @@ namespace LiveUpdateUI
                else if (read_number == 5)
                {
                    Item5.Text = strDeviceList;
-                   Item5_sub.Text = URLLink1.Uri.ToString();
-                   hyperlink5.NavigateUri = URLLink1.Uri;
+                   Item5_sub.Text = URLLink.Uri.ToString();
+                   hyperlink5.NavigateUri = URLLink.Uri;
                    if (i <= DownCount)
                    {
                        DeviceList_Item5.Visibility = Visibility.Visible;
@@ -237,8 +237,8 @@ namespace LiveUpdateUI
                else if (read_number == 6)
                {
                    Item6.Text = strDeviceList;
-                   Item6_sub.Text = URLLink1.Uri.ToString();
-                   hyperlink6.NavigateUri = URLLink1.Uri;
+                   Item6_sub.Text = URLLink.Uri.ToString();
+                   hyperlink6.NavigateUri = URLLink.Uri;
                    if (i <= DownCount)
                    {
                        DeviceList_Item6.Visibility = Visibility.Visible;
@@ -248,8 +248,8 @@ namespace LiveUpdateUI
                else if (read_number == 7)
                {
                    Item7.Text = strDeviceList;
-                   Item7_sub.Text = URLLink1.Uri.ToString();
-                   hyperlink7.NavigateUri = URLLink1.Uri;
+                   Item7_sub.Text = URLLink.Uri.ToString();
+                   hyperlink7.NavigateUri = URLLink.Uri;
                    if (i <= DownCount)
                    {
                        DeviceList_Item7.Visibility = Visibility.Visible;
@@ -259,8 +259,8 @@ namespace LiveUpdateUI
                else if (read_number == 8)
                {
                    Item8.Text = strDeviceList;
-                   Item8_sub.Text = URLLink1.Uri.ToString();
-                   hyperlink8.NavigateUri = URLLink1.Uri;
+                   Item8_sub.Text = URLLink.Uri.ToString();
+                   hyperlink8.NavigateUri = URLLink.Uri;
                    if (i <= DownCount)
                    {
                        DeviceList_Item8.Visibility = Visibility.Visible;
@@ -270,8 +270,8 @@ namespace LiveUpdateUI
                else if (read_number == 9)
                {
                    Item9.Text = strDeviceList;
-                   Item9_sub.Text = URLLink1.Uri.ToString();
-                   hyperlink9.NavigateUri = URLLink1.Uri;
+                   Item9_sub.Text = URLLink.Uri.ToString();
+                   hyperlink9.NavigateUri = URLLink.Uri;
                    if (i <= DownCount)
                    {
                        DeviceList_Item9.Visibility = Visibility.Visible;

@@ -46,13 +46,13 @@ namespace LiveUpdateUI
                 this.Close();
                 if (bNeedInstallAP)
                 {
-                    System.UInt32 lParam = WM_USER + 270;//270: 如果AP在使用中，已完成Update LU的工作,再更新AP.
+                    System.UInt32 wParam = WM_USER + 270;//270: 如果AP在使用中，已完成Update LU的工作,再更新AP.
 
                     //---sendMessage to AP LU 
                     IntPtr ap_handle = FindWindow(null, "Armoury Live Update");
                     if (ap_handle != IntPtr.Zero)
                     {
-                        SendMessage(ap_handle, LiveUpdate_Broadcast_Message, (int)lParam, IntPtr.Zero);
+                        SendMessage(ap_handle, LiveUpdate_Broadcast_Message, (int)wParam, IntPtr.Zero);
                     }
 
                 }

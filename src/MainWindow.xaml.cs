@@ -31,8 +31,8 @@ namespace LiveUpdateUI
 
         private ProgressBarWindow m_progressbar;
         private DeviceListWindow m_deviceList;
-        private ConfirmWindow m_comfirmWindows;
-        private FinishWindow m_FinishWindos;
+        private ConfirmWindow m_confirmWindows;
+        private FinishWindow m_finishWindows;
         private TryAgainWindow m_tryagainWindows;
         private NoInternetWindow m_noInternetWindows;
 
@@ -84,11 +84,11 @@ namespace LiveUpdateUI
             m_deviceList = new DeviceListWindow();
             m_deviceList.Hide();
 
-            m_comfirmWindows = new ConfirmWindow();
-            m_comfirmWindows.Hide();
+            m_confirmWindows = new ConfirmWindow();
+            m_confirmWindows.Hide();
 
-            m_FinishWindos = new FinishWindow();
-            m_FinishWindos.Hide();
+            m_finishWindows = new FinishWindow();
+            m_finishWindows.Hide();
 
             m_tryagainWindows = new TryAgainWindow();
             m_tryagainWindows.Hide();
@@ -129,7 +129,7 @@ namespace LiveUpdateUI
                     }
                     else if (App.Args[i] == "-sC")      // Download Confirmed
                     {
-                        m_comfirmWindows.ShowDialog();
+                        m_confirmWindows.ShowDialog();
                     }
                     else if (App.Args[i] == "-sN")
                     {
@@ -137,8 +137,8 @@ namespace LiveUpdateUI
                     }
                     else if (App.Args[i] == "-sF")
                     {
-                        m_FinishWindos.ShowList();
-                        m_FinishWindos.ShowDialog();                                    
+                        m_finishWindows.ShowList();
+                        m_finishWindows.ShowDialog();                                    
                     }
                     else
                     {
@@ -155,7 +155,7 @@ namespace LiveUpdateUI
             }
         }
 
-        public static int g_iPersent = 0x00;
+        public static int g_iPercent = 0x00;
 
         private void _IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {

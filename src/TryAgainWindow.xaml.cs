@@ -85,7 +85,7 @@ namespace LiveUpdateUI
                 Close();
 
                 // WM_USER + 260 is the wParam the updater reads as the retry request.
-                int val = Convert.ToInt32(WM_USER) + 260;
+                int wParam = Convert.ToInt32(WM_USER) + 260;
                 // Found by exact window title; if the updater is not running, no message is sent
                 // but the exit code is still returned.
                 IntPtr lpWindow = FindWindow(null, "Armoury Live Update");
@@ -93,7 +93,7 @@ namespace LiveUpdateUI
                 {
                     // SendMessage blocks until the updater has handled the message, so it sees the
                     // retry before this process exits.
-                    SendMessage(lpWindow, LiveUpdate_Broadcast_Message, val, IntPtr.Zero);
+                    SendMessage(lpWindow, LiveUpdate_Broadcast_Message, wParam, IntPtr.Zero);
                 }
 
                 System.Environment.Exit(ReturnCodes.APP_TRY_AGAIN);
